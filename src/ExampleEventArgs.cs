@@ -1,0 +1,6 @@
+/// <summary>
+/// Class used to test EventArgs functionality. 
+/// </summary>
+class ExampleEventArgs : MessageEventArgs
+{
+}

@@ -1,0 +1,7 @@
+public enum MessagePriority
+{
+    Low,
+    Medium,
+    High,
+    Default,
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class TheSpitting : MonoBehaviour 
+{
+	void Start () 
+	{
+	
+	}
+	
+	void Update () 
+	{
+	
+	}
+
+	void spitIt()
+	{
+
+	}
+}
