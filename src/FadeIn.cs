@@ -13,7 +13,7 @@ public class FadeIn : MonoBehaviour
 		private float alpha = 1.0f;
 		private int fadeDir = -1;
 	
-		private void onGUI ()
+		private void OnGUI ()
 		{
 				// Each call moves alpha by fadeSpeed × deltaTime. At 0.3 it takes about 3.3
 				// seconds to go from 1 to 0, and Clamp01 holds it at the end.
