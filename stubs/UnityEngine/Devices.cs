@@ -98,9 +98,10 @@ namespace UnityEngine
 
 		public bool Play (string animation)
 		{
-			if (clips.ContainsKey (animation))
+			bool known = clips.ContainsKey (animation);
+			if (known)
 				playing = animation;
-			return clips.ContainsKey (animation);
+			return known;
 		}
 
 		public bool IsPlaying (string name)
