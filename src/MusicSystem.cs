@@ -11,10 +11,12 @@ public class MusicSystem : MonoBehaviour
 		public AudioClip soundTrack;
 		public AudioClip fireCrackle;
 		private AudioClip changingTo;
+		private float originalVolume;
 		public float fadeRate = 0.5f;
 	
 		void Start ()
 		{	
+				originalVolume = audio.volume;
 				audio.clip = soundTrack;
 				audio.Play ();
 		}
@@ -45,7 +47,6 @@ public class MusicSystem : MonoBehaviour
 				if (changingTo != clip) {
 			
 						changingTo = clip;
-						float originalVolume = audio.volume;
 						while (audio.volume >= 0.05f) {
 								if (changingTo != clip) { //exit if we wanted to change back
 										yield break;

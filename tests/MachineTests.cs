@@ -72,5 +72,12 @@ public class MachineTests
 		Scene.RunUntil (31);
 		Assert.Same (music.soundTrack, music.audio.clip);
 		Assert.Equal (1, music.audio.volume);
+		// Leaving before the fade ends still brings the music back to its full volume.
+		zone.SendMessage ("OnTriggerEnter", player);
+		Scene.RunUntil (33);
+		zone.SendMessage ("OnTriggerExit", player);
+		Scene.RunUntil (48);
+		Assert.Same (music.soundTrack, music.audio.clip);
+		Assert.Equal (1, music.audio.volume);
 	}
 }
