@@ -101,7 +101,7 @@ public class AxeChop : MonoBehaviour
 								thrown.GetComponent<LogFixer> ().InGround = false; // thrown always goes up wards
 								
 								if (other.gameObject.GetComponent<LogFixer> ().InGround) // if log isnt done yet
-										left.GetComponent<LogFixer> ().InGround = false;
+										left.GetComponent<LogFixer> ().InGround = true;
 								else
 										left.GetComponent<LogFixer> ().InGround = false;
 								

@@ -1,8 +1,9 @@
 /*
  * Cuts a mesh in two along a world-space plane and writes each half into a MeshFilter. Triangles
  * that lie wholly on one side are copied. Triangles that cross the plane are split into one piece
- * for the lone vertex's side and two pieces for the other side. Each cut edge is fanned to one
- * shared point to cap both halves. AddToVertexList maps points back to the source's local space.
+ * for the lone vertex's side and two pieces for the other side; a cut point takes the uv that
+ * lies as far along its edge. Each cut edge is fanned to one shared point, with uv zero, to cap
+ * both halves. AddToVertexList maps points back to the source's local space.
  * AssignNewMesh then moves each filter's pivot to its mesh's centre.
  */
 using System;
@@ -24,6 +25,9 @@ public class MeshSplitter
 				Mesh originalMesh = meshFilter.mesh;
 				Vector3[] vertices = originalMesh.vertices;
 				Vector2[] uvs = originalMesh.uv;
+				// A mesh without uvs is cut as if all its uvs were zero.
+				if (uvs.Length == 0)
+						uvs = new Vector2[vertices.Length];
 				int[] triangles = originalMesh.triangles;
 		
 				// One flag per vertex. It is true when Plane.GetSide puts the vertex on the side
@@ -77,9 +81,9 @@ public class MeshSplitter
 								}
 						} else {
 								if (belongsToPositiveVertexList [triangles [i]]) {
-										AddToVertexList (posVertexList, posTriangleList, vertices [triangles [i]], vertices [triangles [i + 1]], vertices [triangles [i + 2]]);
+										AddToVertexList (posVertexList, posTriangleList, vertices [triangles [i]], vertices [triangles [i + 1]], vertices [triangles [i + 2]], posUVList, uvs [triangles [i]], uvs [triangles [i + 1]], uvs [triangles [i + 2]]);
 								} else {
-										AddToVertexList (negVertexList, negTriangleList, vertices [triangles [i]], vertices [triangles [i + 1]], vertices [triangles [i + 2]]);
+										AddToVertexList (negVertexList, negTriangleList, vertices [triangles [i]], vertices [triangles [i + 1]], vertices [triangles [i + 2]], negUVList, uvs [triangles [i]], uvs [triangles [i + 1]], uvs [triangles [i + 2]]);
 								}
 						}
 			
@@ -100,25 +104,27 @@ public class MeshSplitter
 					
 										newVertex1 = vertices [triangles [i]] + (vertices [triangles [i + 1]] - vertices [triangles [i]]).normalized * distance1;
 										newVertex2 = vertices [triangles [i + 2]] + (vertices [triangles [i]] - vertices [triangles [i + 2]]).normalized * distance2;
+										Vector2 newUV1 = Vector2.Lerp (uvs [triangles [i]], uvs [triangles [i + 1]], distance1 / (vertices [triangles [i + 1]] - vertices [triangles [i]]).magnitude);
+										Vector2 newUV2 = Vector2.Lerp (uvs [triangles [i + 2]], uvs [triangles [i]], distance2 / (vertices [triangles [i]] - vertices [triangles [i + 2]]).magnitude);
 					
 										// The lone vertex keeps one triangle with both cut points.
 										// The quad on the other side becomes two triangles.
 										if (belongsToPositiveVertexList [triangles [i]]) {
-												AddToVertexList (posVertexList, posTriangleList, vertices [triangles [i]], newVertex1, newVertex2);
-												AddToVertexList (negVertexList, negTriangleList, vertices [triangles [i + 1]], vertices [triangles [i + 2]], newVertex1);
-												AddToVertexList (negVertexList, negTriangleList, vertices [triangles [i + 2]], newVertex2, newVertex1);
+												AddToVertexList (posVertexList, posTriangleList, vertices [triangles [i]], newVertex1, newVertex2, posUVList, uvs [triangles [i]], newUV1, newUV2);
+												AddToVertexList (negVertexList, negTriangleList, vertices [triangles [i + 1]], vertices [triangles [i + 2]], newVertex1, negUVList, uvs [triangles [i + 1]], uvs [triangles [i + 2]], newUV1);
+												AddToVertexList (negVertexList, negTriangleList, vertices [triangles [i + 2]], newVertex2, newVertex1, negUVList, uvs [triangles [i + 2]], newUV2, newUV1);
 							
 												// The cut segment is listed in opposite order for
 												// each half, so the two cap fans face opposite ways.
-												AddToVertexList (posVertexList, posTriangleList, newVertex2, newVertex1, intersectionPoint);
-												AddToVertexList (negVertexList, negTriangleList, newVertex1, newVertex2, intersectionPoint);
+												AddToVertexList (posVertexList, posTriangleList, newVertex2, newVertex1, intersectionPoint, posUVList, newUV2, newUV1, Vector2.zero);
+												AddToVertexList (negVertexList, negTriangleList, newVertex1, newVertex2, intersectionPoint, negUVList, newUV1, newUV2, Vector2.zero);
 										} else {
-												AddToVertexList (negVertexList, negTriangleList, vertices [triangles [i]], newVertex1, newVertex2);
-												AddToVertexList (posVertexList, posTriangleList, vertices [triangles [i + 1]], vertices [triangles [i + 2]], newVertex1);
-												AddToVertexList (posVertexList, posTriangleList, vertices [triangles [i + 2]], newVertex2, newVertex1);
+												AddToVertexList (negVertexList, negTriangleList, vertices [triangles [i]], newVertex1, newVertex2, negUVList, uvs [triangles [i]], newUV1, newUV2);
+												AddToVertexList (posVertexList, posTriangleList, vertices [triangles [i + 1]], vertices [triangles [i + 2]], newVertex1, posUVList, uvs [triangles [i + 1]], uvs [triangles [i + 2]], newUV1);
+												AddToVertexList (posVertexList, posTriangleList, vertices [triangles [i + 2]], newVertex2, newVertex1, posUVList, uvs [triangles [i + 2]], newUV2, newUV1);
 							
-												AddToVertexList (posVertexList, posTriangleList, newVertex1, newVertex2, intersectionPoint);
-												AddToVertexList (negVertexList, negTriangleList, newVertex2, newVertex1, intersectionPoint);
+												AddToVertexList (posVertexList, posTriangleList, newVertex1, newVertex2, intersectionPoint, posUVList, newUV1, newUV2, Vector2.zero);
+												AddToVertexList (negVertexList, negTriangleList, newVertex2, newVertex1, intersectionPoint, negUVList, newUV2, newUV1, Vector2.zero);
 										}
 					
 								} else if (intersectingPoint == 1) {
@@ -129,21 +135,23 @@ public class MeshSplitter
 					
 										newVertex1 = vertices [triangles [i]] + (vertices [triangles [i + 1]] - vertices [triangles [i]]).normalized * distance1;
 										newVertex2 = vertices [triangles [i + 1]] + (vertices [triangles [i + 2]] - vertices [triangles [i + 1]]).normalized * distance2;
+										Vector2 newUV1 = Vector2.Lerp (uvs [triangles [i]], uvs [triangles [i + 1]], distance1 / (vertices [triangles [i + 1]] - vertices [triangles [i]]).magnitude);
+										Vector2 newUV2 = Vector2.Lerp (uvs [triangles [i + 1]], uvs [triangles [i + 2]], distance2 / (vertices [triangles [i + 2]] - vertices [triangles [i + 1]]).magnitude);
 					
 										if (belongsToPositiveVertexList [triangles [i + 1]]) {
-												AddToVertexList (posVertexList, posTriangleList, vertices [triangles [i + 1]], newVertex2, newVertex1);
-												AddToVertexList (negVertexList, negTriangleList, vertices [triangles [i + 2]], newVertex1, newVertex2);
-												AddToVertexList (negVertexList, negTriangleList, vertices [triangles [i + 2]], vertices [triangles [i]], newVertex1);
+												AddToVertexList (posVertexList, posTriangleList, vertices [triangles [i + 1]], newVertex2, newVertex1, posUVList, uvs [triangles [i + 1]], newUV2, newUV1);
+												AddToVertexList (negVertexList, negTriangleList, vertices [triangles [i + 2]], newVertex1, newVertex2, negUVList, uvs [triangles [i + 2]], newUV1, newUV2);
+												AddToVertexList (negVertexList, negTriangleList, vertices [triangles [i + 2]], vertices [triangles [i]], newVertex1, negUVList, uvs [triangles [i + 2]], uvs [triangles [i]], newUV1);
 							
-												AddToVertexList (posVertexList, posTriangleList, newVertex1, newVertex2, intersectionPoint);
-												AddToVertexList (negVertexList, negTriangleList, newVertex2, newVertex1, intersectionPoint);
+												AddToVertexList (posVertexList, posTriangleList, newVertex1, newVertex2, intersectionPoint, posUVList, newUV1, newUV2, Vector2.zero);
+												AddToVertexList (negVertexList, negTriangleList, newVertex2, newVertex1, intersectionPoint, negUVList, newUV2, newUV1, Vector2.zero);
 										} else {
-												AddToVertexList (negVertexList, negTriangleList, vertices [triangles [i + 1]], newVertex2, newVertex1);
-												AddToVertexList (posVertexList, posTriangleList, vertices [triangles [i + 2]], newVertex1, newVertex2);
-												AddToVertexList (posVertexList, posTriangleList, vertices [triangles [i + 2]], vertices [triangles [i]], newVertex1);
+												AddToVertexList (negVertexList, negTriangleList, vertices [triangles [i + 1]], newVertex2, newVertex1, negUVList, uvs [triangles [i + 1]], newUV2, newUV1);
+												AddToVertexList (posVertexList, posTriangleList, vertices [triangles [i + 2]], newVertex1, newVertex2, posUVList, uvs [triangles [i + 2]], newUV1, newUV2);
+												AddToVertexList (posVertexList, posTriangleList, vertices [triangles [i + 2]], vertices [triangles [i]], newVertex1, posUVList, uvs [triangles [i + 2]], uvs [triangles [i]], newUV1);
 							
-												AddToVertexList (posVertexList, posTriangleList, newVertex2, newVertex1, intersectionPoint);
-												AddToVertexList (negVertexList, negTriangleList, newVertex1, newVertex2, intersectionPoint);
+												AddToVertexList (posVertexList, posTriangleList, newVertex2, newVertex1, intersectionPoint, posUVList, newUV2, newUV1, Vector2.zero);
+												AddToVertexList (negVertexList, negTriangleList, newVertex1, newVertex2, intersectionPoint, negUVList, newUV1, newUV2, Vector2.zero);
 										}
 					
 								} else if (intersectingPoint == 2) {
@@ -154,39 +162,44 @@ public class MeshSplitter
 					
 										newVertex1 = vertices [triangles [i + 1]] + (vertices [triangles [i + 2]] - vertices [triangles [i + 1]]).normalized * distance1;
 										newVertex2 = vertices [triangles [i + 2]] + (vertices [triangles [i]] - vertices [triangles [i + 2]]).normalized * distance2;
+										Vector2 newUV1 = Vector2.Lerp (uvs [triangles [i + 1]], uvs [triangles [i + 2]], distance1 / (vertices [triangles [i + 2]] - vertices [triangles [i + 1]]).magnitude);
+										Vector2 newUV2 = Vector2.Lerp (uvs [triangles [i + 2]], uvs [triangles [i]], distance2 / (vertices [triangles [i]] - vertices [triangles [i + 2]]).magnitude);
 					
 										if (belongsToPositiveVertexList [triangles [i + 2]]) {
-												AddToVertexList (posVertexList, posTriangleList, vertices [triangles [i + 2]], newVertex2, newVertex1);
-												AddToVertexList (negVertexList, negTriangleList, vertices [triangles [i]], vertices [triangles [i + 1]], newVertex1);
-												AddToVertexList (negVertexList, negTriangleList, vertices [triangles [i]], newVertex1, newVertex2);
+												AddToVertexList (posVertexList, posTriangleList, vertices [triangles [i + 2]], newVertex2, newVertex1, posUVList, uvs [triangles [i + 2]], newUV2, newUV1);
+												AddToVertexList (negVertexList, negTriangleList, vertices [triangles [i]], vertices [triangles [i + 1]], newVertex1, negUVList, uvs [triangles [i]], uvs [triangles [i + 1]], newUV1);
+												AddToVertexList (negVertexList, negTriangleList, vertices [triangles [i]], newVertex1, newVertex2, negUVList, uvs [triangles [i]], newUV1, newUV2);
 							
-												AddToVertexList (posVertexList, posTriangleList, newVertex1, newVertex2, intersectionPoint);
-												AddToVertexList (negVertexList, negTriangleList, newVertex2, newVertex1, intersectionPoint);
+												AddToVertexList (posVertexList, posTriangleList, newVertex1, newVertex2, intersectionPoint, posUVList, newUV1, newUV2, Vector2.zero);
+												AddToVertexList (negVertexList, negTriangleList, newVertex2, newVertex1, intersectionPoint, negUVList, newUV2, newUV1, Vector2.zero);
 										} else {
-												AddToVertexList (negVertexList, negTriangleList, vertices [triangles [i + 2]], newVertex2, newVertex1);
-												AddToVertexList (posVertexList, posTriangleList, vertices [triangles [i]], vertices [triangles [i + 1]], newVertex1);
-												AddToVertexList (posVertexList, posTriangleList, vertices [triangles [i]], newVertex1, newVertex2);
+												AddToVertexList (negVertexList, negTriangleList, vertices [triangles [i + 2]], newVertex2, newVertex1, negUVList, uvs [triangles [i + 2]], newUV2, newUV1);
+												AddToVertexList (posVertexList, posTriangleList, vertices [triangles [i]], vertices [triangles [i + 1]], newVertex1, posUVList, uvs [triangles [i]], uvs [triangles [i + 1]], newUV1);
+												AddToVertexList (posVertexList, posTriangleList, vertices [triangles [i]], newVertex1, newVertex2, posUVList, uvs [triangles [i]], newUV1, newUV2);
 							
-												AddToVertexList (posVertexList, posTriangleList, newVertex2, newVertex1, intersectionPoint);
-												AddToVertexList (negVertexList, negTriangleList, newVertex1, newVertex2, intersectionPoint);
+												AddToVertexList (posVertexList, posTriangleList, newVertex2, newVertex1, intersectionPoint, posUVList, newUV2, newUV1, Vector2.zero);
+												AddToVertexList (negVertexList, negTriangleList, newVertex1, newVertex2, intersectionPoint, negUVList, newUV1, newUV2, Vector2.zero);
 										}
 								}
 						}
 				}
 		
-				AssignNewMesh (ref posFilter, posVertexList.ToArray (), posTriangleList.ToArray ());
-				AssignNewMesh (ref negFilter, negVertexList.ToArray (), negTriangleList.ToArray ());
+				AssignNewMesh (ref posFilter, posVertexList.ToArray (), posTriangleList.ToArray (), posUVList.ToArray ());
+				AssignNewMesh (ref negFilter, negVertexList.ToArray (), negTriangleList.ToArray (), negUVList.ToArray ());
 		}
 	
 		/// <summary>
 		/// Vertices are never shared between triangles. Each triangle gets three new ones, so
 		/// RecalculateNormals produces flat shading.
 		/// </summary>
-		private void AddToVertexList (List<Vector3> vertices, List<int> tris, Vector3 v1World, Vector3 v2World, Vector3 v3World)
+		private void AddToVertexList (List<Vector3> vertices, List<int> tris, Vector3 v1World, Vector3 v2World, Vector3 v3World, List<Vector2> uvList, Vector2 uv1, Vector2 uv2, Vector2 uv3)
 		{
 				vertices.Add (transform.InverseTransformPoint (v1World));
 				vertices.Add (transform.InverseTransformPoint (v2World));
 				vertices.Add (transform.InverseTransformPoint (v3World));
+				uvList.Add (uv1);
+				uvList.Add (uv2);
+				uvList.Add (uv3);
 				
 				// If the list held 6 vertices before the call, Count is now 9 and the triangle
 				// uses indices 6, 7 and 8.
@@ -199,11 +212,12 @@ public class MeshSplitter
 		/// Builds the mesh, then moves its vertices and the filter's transform in opposite
 		/// directions. The half stays where it was, but its pivot now sits at its bounds centre.
 		/// </summary>
-		private void AssignNewMesh (ref MeshFilter meshFilter, Vector3[] vertices, int[] tris)
+		private void AssignNewMesh (ref MeshFilter meshFilter, Vector3[] vertices, int[] tris, Vector2[] uvs)
 		{
 				Mesh mesh = new Mesh ();
 				mesh.vertices = vertices;
 				mesh.triangles = tris;
+				mesh.uv = uvs;
 			
 				mesh.RecalculateNormals ();
 				mesh.RecalculateBounds ();

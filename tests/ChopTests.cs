@@ -31,6 +31,7 @@ public class ChopTests
 		Assert.Equal (2, pieces.Length);
 		Assert.Equal (0.5f, pieces [0].rigidbody.mass, 4);
 		Assert.Equal (4.5f, pieces [1].rigidbody.mass, 4);
+		Assert.True (pieces [0].InGround);
 		Assert.False (pieces [1].InGround);
 		Assert.Empty (pieces [0].transform.Cast<Transform> ());
 		Assert.Single (pieces [1].transform.Cast<Transform> ());
@@ -65,6 +66,8 @@ public class ChopTests
 		chip.transform.position = new Vector3 (1, 3, 0);
 		chip.transform.parent = log.transform;
 		MeshFilter source = log.GetComponent<MeshFilter> ();
+		// Each uv is the vertex's local (x, z), which is zero on the up axis where the caps meet.
+		source.mesh.uv = source.mesh.vertices.Select (v => new Vector2 { x = v.x, y = v.z }).ToArray ();
 		MeshFilter pos = ((GameObject)Object.Instantiate (log)).GetComponent<MeshFilter> ();
 		MeshFilter neg = ((GameObject)Object.Instantiate (log)).GetComponent<MeshFilter> ();
 		Vector3[] corners = World (source);
@@ -77,8 +80,12 @@ public class ChopTests
 		Scene.Near (new Vector3 (1.8f, 2, 0), neg.transform.position);
 		Assert.Equal (1.1f, pos.GetComponent<CapsuleCollider> ().height, 4);
 		Assert.Equal (0, neg.GetComponent<CapsuleCollider> ().height);
-		foreach (MeshFilter half in new[] { pos, neg })
+		foreach (MeshFilter half in new[] { pos, neg }) {
 			Scene.Near (chip.transform.position, half.transform.Cast<Transform> ().Single ().position);
+			Vector3[] local = World (half).Select (log.transform.InverseTransformPoint).ToArray ();
+			Assert.Equal (local.Length, half.mesh.uv.Length);
+			Assert.All (local.Zip (half.mesh.uv), p => Scene.Near (new Vector3 (p.First.x, 0, p.First.z), new Vector3 (p.Second.x, 0, p.Second.y)));
+		}
 	}
 
 	static Vector3[] World (MeshFilter filter)

@@ -9,6 +9,14 @@ namespace UnityEngine
 	public struct Vector2
 	{
 		public float x, y;
+
+		public static readonly Vector2 zero = new Vector2 ();
+
+		public static Vector2 Lerp (Vector2 a, Vector2 b, float t)
+		{
+			t = Mathf.Clamp01 (t);
+			return new Vector2 { x = a.x + (b.x - a.x) * t, y = a.y + (b.y - a.y) * t };
+		}
 	}
 
 	public struct Vector3
