@@ -62,8 +62,9 @@ public class MeshSplitter
 				}
 		
 				for (int i = 0; i < triangles.Length; i += 3) {
-						// intersectingPoint determines whether a triangle is on both sides of the plane
-						int intersectingPoint = -1;
+						// loneVertex is the index of the vertex alone on its side of the plane, or -1 if the
+						// triangle lies wholly on one side
+						int loneVertex = -1;
 						// The three tests together are true exactly when the triangle has vertices
 						// on both sides of the plane.
 						if (belongsToPositiveVertexList [triangles [i]] != belongsToPositiveVertexList [triangles [i + 1]]
@@ -73,11 +74,11 @@ public class MeshSplitter
 								// 1 match, the lone vertex is 2. If 0 and 2 match, it is 1.
 								// Otherwise it is 0.
 								if (belongsToPositiveVertexList [triangles [i]] == belongsToPositiveVertexList [triangles [i + 1]]) {
-										intersectingPoint = 2;
+										loneVertex = 2;
 								} else if (belongsToPositiveVertexList [triangles [i]] == belongsToPositiveVertexList [triangles [i + 2]]) {
-										intersectingPoint = 1;
+										loneVertex = 1;
 								} else {
-										intersectingPoint = 0;
+										loneVertex = 0;
 								}
 						} else {
 								if (belongsToPositiveVertexList [triangles [i]]) {
@@ -88,13 +89,13 @@ public class MeshSplitter
 						}
 			
 						// if triangle is intersecting plane
-						if (intersectingPoint >= 0) {
+						if (loneVertex >= 0) {
 								Vector3 newVertex1;
 								Vector3 newVertex2;
 								float distance1;
 								float distance2;
 				
-								if (intersectingPoint == 0) {
+								if (loneVertex == 0) {
 										// The lone vertex is 0, so the cuts lie on edges 0→1 and
 										// 2→0. Raycast measures along the normalized edge, so an
 										// edge from (0,0,0) to (2,0,0) crossing x = 0.5 gives
@@ -127,7 +128,7 @@ public class MeshSplitter
 												AddToVertexList (negVertexList, negTriangleList, newVertex2, newVertex1, intersectionPoint, negUVList, newUV2, newUV1, Vector2.zero);
 										}
 					
-								} else if (intersectingPoint == 1) {
+								} else if (loneVertex == 1) {
 										// The lone vertex is 1, so the cuts lie on edges 0→1 and
 										// 1→2.
 										plane.Raycast (new Ray (vertices [triangles [i]], vertices [triangles [i + 1]] - vertices [triangles [i]]), out distance1);
@@ -154,7 +155,7 @@ public class MeshSplitter
 												AddToVertexList (negVertexList, negTriangleList, newVertex1, newVertex2, intersectionPoint, negUVList, newUV1, newUV2, Vector2.zero);
 										}
 					
-								} else if (intersectingPoint == 2) {
+								} else if (loneVertex == 2) {
 										// The lone vertex is 2, so the cuts lie on edges 1→2 and
 										// 2→0.
 										plane.Raycast (new Ray (vertices [triangles [i + 1]], vertices [triangles [i + 2]] - vertices [triangles [i + 1]]), out distance1);
