@@ -65,37 +65,37 @@ public class AxeChop : MonoBehaviour
 								MeshSplitter meshSplitter = new MeshSplitter ();
 								// Each clone starts with the original's transform and children, so
 								// it can take a mesh built in the original's local space.
+								GameObject pos = (GameObject)Instantiate (other.gameObject);
+								MeshFilter posMeshFilter = pos.GetComponent<MeshFilter> ();
+				
 								GameObject neg = (GameObject)Instantiate (other.gameObject);
 								MeshFilter negMeshFilter = neg.GetComponent<MeshFilter> ();
-				
-								GameObject pos = (GameObject)Instantiate (other.gameObject);
-								MeshFilter posMeshfilter = pos.GetComponent<MeshFilter> ();
-								meshSplitter.SplitByPlane (otherMeshFilter, other.contacts [0].point, transform.right, ref negMeshFilter, ref posMeshfilter);
+								meshSplitter.SplitByPlane (otherMeshFilter, other.contacts [0].point, transform.right, ref posMeshFilter, ref negMeshFilter);
 				
 								// AssignNewMesh has moved each clone to its half's centre, so the
 								// higher clone counts as the thrown piece.
-								MeshFilter thrown = negMeshFilter.transform.position.y > posMeshfilter.transform.position.y ? negMeshFilter : posMeshfilter;
-								MeshFilter left = negMeshFilter.transform.position.y > posMeshfilter.transform.position.y ? posMeshfilter : negMeshFilter;
+								MeshFilter thrown = posMeshFilter.transform.position.y > negMeshFilter.transform.position.y ? posMeshFilter : negMeshFilter;
+								MeshFilter left = posMeshFilter.transform.position.y > negMeshFilter.transform.position.y ? negMeshFilter : posMeshFilter;
 				
 								// Destroy any chips that are left to the cut log.
 								foreach (Transform child in left.transform) {
 										UnityEngine.Object.Destroy (child.gameObject);
 								}
 				
-								CapsuleCollider collider1 = thrown.GetComponent<CapsuleCollider> ();
-								CapsuleCollider collider2 = left.GetComponent<CapsuleCollider> ();
+								CapsuleCollider thrownCollider = thrown.GetComponent<CapsuleCollider> ();
+								CapsuleCollider leftCollider = left.GetComponent<CapsuleCollider> ();
 								CapsuleCollider originalCollider = other.gameObject.GetComponent<CapsuleCollider> ();
 				
 				
 								// Update the mass according to the proportional height of the capsule collider top the original one.
-								if (collider1) {
+								if (thrownCollider) {
 										// Heights come from AssignNewMesh. For example, mass 10,
 										// original height 2 and piece height 0.5 give a mass of
 										// 2.5.
-										thrown.rigidbody.mass = other.rigidbody.mass * (collider1.height / originalCollider.height);
+										thrown.rigidbody.mass = other.rigidbody.mass * (thrownCollider.height / originalCollider.height);
 								}
-								if (collider2) {
-										left.rigidbody.mass = other.rigidbody.mass * (collider2.height / originalCollider.height);
+								if (leftCollider) {
+										left.rigidbody.mass = other.rigidbody.mass * (leftCollider.height / originalCollider.height);
 								}
 								
 								thrown.GetComponent<LogFixer> ().InGround = false; // thrown always goes up wards
