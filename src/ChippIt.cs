@@ -22,8 +22,7 @@ public class ChippIt : MonoBehaviour
 		void OnCollisionEnter (Collision collision)
 		{
 				UnityEngine.Object.Destroy (collision.gameObject);
-				SpitIt s = chipSpawner.transform.GetComponent<SpitIt> ();
-				s.SpitChips (collision.rigidbody.mass);
+				chipSpawner.GetComponent<SpitIt> ().SpitChips (collision.rigidbody.mass);
 		}
 	
 }

@@ -49,7 +49,7 @@ public class PickupAction : MonoBehaviour {
 	void updateHeld(){
 		Ray ray = Camera.main.ScreenPointToRay (new Vector3 (Camera.main.pixelWidth/2, Camera.main.pixelHeight / 2, 0));
 		Vector3 endPt = ray.GetPoint (myRange);
-		held.transform.position = endPt;
+		held.position = endPt;
 		held.rigidbody.freezeRotation = true;
 	}
 	
