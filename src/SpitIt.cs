@@ -39,8 +39,8 @@ public class SpitIt : MonoBehaviour
 		var amount = (int)mass;
 		for(var i = 0; i < shardNumber; i++)
 		{
-			GameObject temp = Instantiate (woodshard, transform.position, Random.rotation) as GameObject;
-			temp.rigidbody.AddForce(transform.forward * speed * Random.value);
+			GameObject shard = Instantiate (woodshard, transform.position, Random.rotation) as GameObject;
+			shard.rigidbody.AddForce(transform.forward * speed * Random.value);
 		}
 
 		audio.clip = powerDownClip;
