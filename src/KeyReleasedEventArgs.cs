@@ -1,6 +1,6 @@
 /*
- * Message built by InputManager for each key that comes up, sent together with the matching press
- * message's counterpart.
+ * Message built by InputManager for each key that comes up. Its priority and delay come from the
+ * MessageEventArgs defaults.
  */
 using UnityEngine;
 
